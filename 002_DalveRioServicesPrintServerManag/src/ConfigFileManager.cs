@@ -60,9 +60,10 @@ namespace DalveRio.Services.PrintServerManagers
 		/// <summary>
 		/// The single instance is built when the type is first used. Its constructor reads the
 		/// registry, creates the directory, loads or writes the file and starts the watcher, so any
-		/// of these failures surfaces as a type initialization error.
+		/// of these failures surfaces as a type initialization error. It is built in the static
+		/// constructor, which runs after the query strings at the end of the class are set.
 		/// </summary>
-		private static ConfigFileManager _singleton = new ConfigFileManager();
+		private static ConfigFileManager _singleton;
 		private LogFileManager _logFileManager = LogFileManager.Instance;
 		private const string ENTROPY_STRING = "<ENTROPY_PLACEHOLDER>";
 
@@ -98,6 +99,11 @@ namespace DalveRio.Services.PrintServerManagers
 		#endregion
 
 		#region Constructor
+		static ConfigFileManager()
+		{
+			_singleton = new ConfigFileManager();
+		}
+
 		private ConfigFileManager()
 		{
 			string s = string.Empty;

@@ -6,10 +6,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using pdftron.Common;
-using pdftron.Filters;
-using pdftron.SDF;
 using pdftron.PDF;
-using pdftron.PDF.Annots;
 
 namespace DalveRio.Services.PrintServerManagers
 {

@@ -2,6 +2,8 @@ using System;
 using System.Windows.Forms;
 using DalveRio.DomainLogic.PrintServer;
 using DalveRio.Services.PrintServerManagers;
+using AuthorizationWebRef = DalveRio.Services.PrintServerManagers.AuthorizationWebRef;
+using InitializationWebRef = DalveRio.Services.PrintServerManagers.InitializationWebRef;
 
 namespace DalveRio.Utilities.Executables.PrintServerConfiguration;
 
