@@ -46,39 +46,35 @@ namespace DalveRio.Utilities.Executables.PrintServerConfiguration
 			_contextTreeView.ExpandAll();
 		}
 
-		private Store ChosenStore
-		{
-			get { return _contextTreeView.SelectedNode == null ? null : _contextTreeView.SelectedNode.Tag as Store; }
-		}
-
-		private Enterprise ChosenEnterprise
-		{
-			get { return (Enterprise)_contextTreeView.SelectedNode.Parent.Parent.Tag; }
-		}
+		// Kept when a node is chosen: once the dialog is closed its tree has no selected node.
+		private Store _chosenStore;
+		private Enterprise _chosenEnterprise;
 
 		public int EnterpriseID
 		{
-			get { return ChosenEnterprise.ID; }
+			get { return _chosenEnterprise.ID; }
 		}
 
 		public string EnterpriseName
 		{
-			get { return ChosenEnterprise.Name; }
+			get { return _chosenEnterprise.Name; }
 		}
 
 		public int StoreID
 		{
-			get { return ChosenStore.ID; }
+			get { return _chosenStore.ID; }
 		}
 
 		public string StoreName
 		{
-			get { return ChosenStore.Name; }
+			get { return _chosenStore.Name; }
 		}
 
 		private void ContextTreeView_AfterSelect(object sender, TreeViewEventArgs e)
 		{
-			_acceptButton.Enabled = ChosenStore != null;
+			_chosenStore = e.Node.Tag as Store;
+			_chosenEnterprise = _chosenStore == null ? null : (Enterprise)e.Node.Parent.Parent.Tag;
+			_acceptButton.Enabled = _chosenStore != null;
 		}
 
 		private void InitializeComponent()

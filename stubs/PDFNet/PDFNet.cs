@@ -169,10 +169,10 @@ namespace pdftron.PDF
 				g.TranslateTransform((float)(-pageWidth * scale / 2), (float)(-pageHeight * scale / 2));
 				foreach (Word word in page.Content.GetWords())
 				{
-					float size = (float)Math.Max(word.BoundingBox.Height * scale, 1);
+					float size = (float)Math.Max(word.Letters[0].PointSize * scale, 1);
 					using (Font font = new Font(FontFamily.GenericSansSerif, size, GraphicsUnit.Point))
 					{
-						g.DrawString(word.Text, font, Brushes.Black, (float)(word.BoundingBox.Left * scale), (float)((pageHeight - word.BoundingBox.Top) * scale));
+						g.DrawString(word.Text, font, Brushes.Black, (float)(word.BoundingBox.Left * scale), (float)((pageHeight - word.BoundingBox.Bottom) * scale - size));
 					}
 				}
 			}
