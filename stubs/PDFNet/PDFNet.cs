@@ -169,7 +169,14 @@ namespace pdftron.PDF
 				g.TranslateTransform((float)(-pageWidth * scale / 2), (float)(-pageHeight * scale / 2));
 				foreach (Word word in page.Content.GetWords())
 				{
+					// The font is sized so that the word takes the width it has on the page.
 					float size = (float)Math.Max(word.Letters[0].PointSize * scale, 1);
+					using (Font probe = new Font(FontFamily.GenericSansSerif, size, GraphicsUnit.Point))
+					{
+						float measured = g.MeasureString(word.Text, probe).Width;
+						if (measured > 0)
+							size = Math.Max(size * (float)(word.BoundingBox.Width * scale) / measured, 1);
+					}
 					using (Font font = new Font(FontFamily.GenericSansSerif, size, GraphicsUnit.Point))
 					{
 						g.DrawString(word.Text, font, Brushes.Black, (float)(word.BoundingBox.Left * scale), (float)((pageHeight - word.BoundingBox.Bottom) * scale - size));
