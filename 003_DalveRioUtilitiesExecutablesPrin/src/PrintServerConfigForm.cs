@@ -221,6 +221,12 @@ namespace DalveRio.Utilities.Executables.PrintServerConfiguration
 				HandleSocketException(sEx);
 				Close();
 			}
+			catch (System.Runtime.Remoting.RemotingException rEx)
+			{
+				// Mono's TCP channel reports a service that is not listening this way.
+				HandleSocketException(rEx);
+				Close();
+			}
 			catch (Exception ex)
 			{
 				Logger.LogError(ex);
@@ -239,7 +245,7 @@ namespace DalveRio.Utilities.Executables.PrintServerConfiguration
 		/// Shows the error message once per run of failures. Any remote call that succeeds clears
 		/// the flag again.
 		/// </summary>
-		private void HandleSocketException(SocketException ex)
+		private void HandleSocketException(Exception ex)
 		{
 			// Make sure we don't show the same error message more than once.
 			//

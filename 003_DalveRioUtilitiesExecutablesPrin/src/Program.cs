@@ -8,7 +8,10 @@ namespace DalveRio.Utilities.Executables.PrintServerConfiguration
 		[STAThread]
 		static void Main()
 		{
-			Application.Run(new PrintServerConfigForm());
+			PrintServerConfigForm form = new PrintServerConfigForm();
+			// A form that could not reach the service has closed itself; Mono disposes it then.
+			if (!form.IsDisposed)
+				Application.Run(form);
 		}
 	}
 }

@@ -8,8 +8,8 @@ namespace Backend.Tests
 {
 	/// <summary>
 	/// The print service as it is installed: a copy of the built folder, the install step's
-	/// registry values (in a registry of its own) and mono-service, on the port of the tests'
-	/// App.config. Reached over remoting as the configuration window reaches it.
+	/// registry values (in a registry of its own) and mono-service, on a port of its own that the
+	/// window of the tests is pointed at. Reached over remoting as the window reaches it.
 	/// </summary>
 	public class ServiceFixture : IDisposable
 	{

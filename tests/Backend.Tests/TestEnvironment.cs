@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.Reflection;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
@@ -29,6 +32,15 @@ namespace Backend.Tests
 		}
 
 		public static void Init() { }
+
+		/// <summary>Sets an appSetting of this process, as the window reads it. Mono reads no config
+		/// file of the test assembly, and reloads the settings when a web service proxy is made.</summary>
+		public static void SetAppSetting(string key, string value)
+		{
+			NameValueCollection settings = ConfigurationManager.AppSettings;
+			typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, false);
+			settings[key] = value;
+		}
 
 		private static string FindRepoRoot()
 		{
