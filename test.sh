@@ -19,7 +19,7 @@ packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages:
 export MONO_IOMAP=all WEB_SERVICES_URL=http://127.0.0.1:18080
 status=0
 mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
-  tests/Backend.Tests/bin/Debug/net48/Backend.Tests.dll -parallel none -noshadow -xml "$run/results.xml" || status=$?
+  tests/Backend.Tests/bin/Debug/net48/Backend.Tests.dll -parallel none -noshadow -verbose -xml "$run/results.xml" || status=$?
 python3 - "$run/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET
 a = ET.parse(sys.argv[1]).getroot().find('assembly')

@@ -72,16 +72,13 @@ namespace DalveRio.Services.PrintServer
 		}
 
 		/// <summary>
-		/// A saved configuration (from the window or a hand edit) takes effect at once, unless the
-		/// window is still editing it.
+		/// A saved configuration (from the window or a hand edit) brings its polling frequency,
+		/// unless the window is still editing it.
 		/// </summary>
 		private void Config_ConfigChanged(object sender, FileSystemEventArgs e)
 		{
 			if (!Config.Locked)
-			{
-				_lastRegistration = DateTime.MinValue;
-				_pollTimer.Change(0, PollingPeriod);
-			}
+				_pollTimer.Change(PollingPeriod, PollingPeriod);
 		}
 
 		/// <summary>

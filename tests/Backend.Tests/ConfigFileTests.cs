@@ -83,11 +83,13 @@ namespace Backend.Tests
 		}
 
 		[Fact]
-		public void WatcherWritesDeletedAndMalformedFilesAgainFromMemory()
+		public void WatcherReloadsHandEditsAndWritesDeletedAndMalformedFilesAgain()
 		{
 			ConfigFileManager config = ConfigFileManager.Instance;
-			config.Description = "Remembered";
+			config.Description = "Before";
 			config.SaveChanges(false);
+			File.WriteAllText(ConfigFile, File.ReadAllText(ConfigFile).Replace(">Before<", ">Remembered<"));
+			Assert.True(TestEnvironment.WaitFor(() => config.Description == "Remembered", 20), "a hand edit was not reloaded");
 
 			File.Delete(ConfigFile);
 			Assert.True(TestEnvironment.WaitFor(() => File.Exists(ConfigFile) && File.ReadAllText(ConfigFile).Contains("Remembered"), 20), "a deleted file was not written again");

@@ -58,12 +58,11 @@ namespace Backend.Tests
 			{
 				DateTime end = DateTime.Now.AddSeconds(90);
 				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+				bool failed = false;
 				Action<Exception> fail = ex =>
 				{
 					error = error ?? ex;
-					timer.Stop();
-					foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToArray())
-						form.Dispose();
+					failed = true;
 				};
 				// A step runs from the message loop, not inside Tick: Mono's timer does not tick
 				// again while its handler runs, and a step may open a modal dialog.
@@ -71,7 +70,16 @@ namespace Backend.Tests
 				{
 					try
 					{
-						if (_steps.Count > 0 && _steps.Peek().Key())
+						// After a failure each tick closes the top window, so the thread ends.
+						Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+						if (failed && top != null)
+						{
+							if (top.Modal)
+								top.DialogResult = DialogResult.Cancel;
+							else
+								top.Dispose();
+						}
+						else if (!failed && _steps.Count > 0 && _steps.Peek().Key())
 						{
 							Action step = _steps.Dequeue().Value;
 							Application.OpenForms.Cast<Form>().Last(f => f.Visible).BeginInvoke((MethodInvoker)delegate
@@ -80,7 +88,7 @@ namespace Backend.Tests
 								catch (Exception ex) { fail(ex); }
 							});
 						}
-						else if (DateTime.Now > end)
+						else if (!failed && DateTime.Now > end)
 							throw new TimeoutException(string.Format("step {0} from the end was not reached; showing: {1}", _steps.Count, string.Join(", ", Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(f => f.Text))));
 					}
 					catch (Exception ex)

@@ -31,7 +31,7 @@ namespace Backend.Tests
 		}
 
 		[Fact]
-		public void ScheduledReportIsPrintedAndSavedAfterOnePoll()
+		public void ScheduledReportIsPrintedAndSavedWithinOnePollingInterval()
 		{
 			WebRefManager webRefManager = new WebRefManager();
 			webRefManager.WebServicesUrl = TestEnvironment.WebServicesUrl;
@@ -49,10 +49,11 @@ namespace Backend.Tests
 			domainLogic.Printers = new[] { "PDF" };
 			domainLogic.DefaultPrinter = "PDF";
 			domainLogic.FilePath = saved;
+			domainLogic.PollingFrequency = 1;
 			domainLogic.SaveChanges();
 
 			string savedReport = Path.Combine(saved, "MainSquareStockCount.pdf");
-			Assert.True(TestEnvironment.WaitFor(() => File.Exists(savedReport), 60), "the report was not saved under FilePath");
+			Assert.True(TestEnvironment.WaitFor(() => File.Exists(savedReport), 150), "the report was not saved under FilePath");
 			string printed = null;
 			Assert.True(TestEnvironment.WaitFor(() => (printed = Directory.GetFiles("/root/PDF").Except(before).FirstOrDefault()) != null && TestEnvironment.Run("lpstat", "-o").Trim() == string.Empty, 60), "cups-pdf wrote no PDF");
 			Assert.Contains("Main Square", TestEnvironment.Run("pdftotext", "\"" + printed + "\" -"));

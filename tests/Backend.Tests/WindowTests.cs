@@ -53,9 +53,6 @@ namespace Backend.Tests
 			domainLogic.Printers = new string[0];
 			domainLogic.DefaultPrinter = "";
 			domainLogic.SaveChanges();
-			// The service registers at once after a change; the window starts from its new token.
-			if (initialized)
-				TestEnvironment.WaitFor(() => domainLogic.Token != token, 10);
 			return domainLogic;
 		}
 
