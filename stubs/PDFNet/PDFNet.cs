@@ -88,14 +88,20 @@ namespace pdftron.PDF
 			_number = number;
 		}
 
+		// The current page is read once, however often Current() is asked for it.
+		private Page _current;
+
 		public Page Current()
 		{
-			return new Page(_doc.GetPage(_number));
+			if (_current == null)
+				_current = new Page(_doc.GetPage(_number));
+			return _current;
 		}
 
 		public void Next()
 		{
 			_number++;
+			_current = null;
 		}
 
 		/// <summary>True while the iterator stands on a page of the document.</summary>

@@ -36,7 +36,7 @@ namespace Backend.Tests
 
 		private static Form Box(string caption)
 		{
-			Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+			Form top = Top<Form>();
 			return top != null && top.Text == caption ? top : null;
 		}
 
