@@ -50,7 +50,8 @@ namespace DalveRio.Common.Utilities.RegistryAccessUtility
             // Uses the Wow6432Node branch only when the key exists and this process is 64-bit
             // (8-byte pointers), so a 64-bit process reaches the same settings a 32-bit process
             // sees under SOFTWARE.
-            useWow64 = Registry.LocalMachine.OpenSubKey(wow6432) != null && IntPtr.Size == INTSIZE64;
+            using (RegistryKey wow6432Key = Registry.LocalMachine.OpenSubKey(wow6432))
+                useWow64 = wow6432Key != null && IntPtr.Size == INTSIZE64;
         }
         /// <summary>
         /// Open the software registry key of the machine
@@ -118,7 +119,8 @@ namespace DalveRio.Common.Utilities.RegistryAccessUtility
         {
             // Throws NullReferenceException when the DalveRio key is absent; a missing value
             // returns null.
-            return OpenSoftwareSubKey(DalveRioSoftwareKey).GetValue(key);
+            using (RegistryKey dalveRioKey = OpenSoftwareSubKey(DalveRioSoftwareKey))
+                return dalveRioKey.GetValue(key);
         }
         /// <summary>
         /// Open the DalveRio sub key of software registry key of the machine

@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.Web.UI;
 using DalveRio.Common.Utilities.InfoCryptUtility;
 using System.Collections;
+using System.Runtime.CompilerServices;
 using Microsoft.Win32;
 
 namespace DalveRio.Services.PrintServerManagers
@@ -106,7 +107,9 @@ namespace DalveRio.Services.PrintServerManagers
 
 		private ConfigFileManager()
 		{
-			string s = string.Empty;
+			// Without the service's registry key, the config directory is the folder of the
+			// running executable.
+			string s = AppDomain.CurrentDomain.BaseDirectory;
 			RegistryKey reg = Registry.LocalMachine.OpenSubKey(SERVICE_PATH_REG_KEY);
 			if (reg != null)
 			{
@@ -452,6 +455,9 @@ namespace DalveRio.Services.PrintServerManagers
 			RestoreValuesToFile(true);
 		}
 
+		// Synchronized with ReloadValuesFromFile, so a watcher event and a caller's save or
+		// cancel do not read and write the file and the values at the same time.
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		private void RestoreValuesToFile(bool firstAttempt)
 		{
 			Logger.LogVerbose("Begin restore all values to configuration file.");
@@ -578,12 +584,14 @@ namespace DalveRio.Services.PrintServerManagers
                 {
                     _watcher.EnableRaisingEvents = false;
                 }
-				FileStream fs = _configFile.Create();
-				// The bytes are UTF-8 with a BOM, which matches the UTF-8 reader in
-				// ReloadValuesFromFile. OuterXml adds no XML declaration.
-				byte[] info = new UTF8Encoding(true).GetBytes(oDoc.OuterXml);
-                fs.Write(info, 0, info.Length);
-				fs.Close();
+				using (FileStream fs = _configFile.Create())
+				{
+					// The bytes are UTF-8 with a BOM, which matches the UTF-8 reader in
+					// ReloadValuesFromFile. OuterXml adds no XML declaration.
+					byte[] info = new UTF8Encoding(true).GetBytes(oDoc.OuterXml);
+					fs.Write(info, 0, info.Length);
+					fs.Close();
+				}
 				if (_watcher != null)
 				{
 					_watcher.EnableRaisingEvents = true;
@@ -615,6 +623,14 @@ namespace DalveRio.Services.PrintServerManagers
 				Logger.LogError(ex);
 				throw ex;
 			}
+			finally
+			{
+				// A failed delete or write does not leave the watcher paused.
+				if (_watcher != null)
+				{
+					_watcher.EnableRaisingEvents = true;
+				}
+			}
 			Logger.LogVerbose("End restore all values to configuration file.");
 		}
 
@@ -623,6 +639,7 @@ namespace DalveRio.Services.PrintServerManagers
 			ReloadValuesFromFile(true);
 		}
 
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		private void ReloadValuesFromFile(bool firstAttempt)
 		{
 			// Each section is parsed in its own try, so one bad section does not stop the rest. A
@@ -1039,8 +1056,8 @@ namespace DalveRio.Services.PrintServerManagers
 		#region EventHandlers
 		/// <summary>
 		/// The values are reloaded before subscribers are told. Malformed XML is replaced with the
-		/// values in memory. Other errors are swallowed because this handler runs on a watcher
-		/// thread.
+		/// values in memory. Other errors, and a failed rewrite, are swallowed because this handler
+		/// runs on a watcher thread.
 		/// </summary>
 		private void Watcher_Changed(object sender, FileSystemEventArgs e)
 		{
@@ -1051,7 +1068,13 @@ namespace DalveRio.Services.PrintServerManagers
 			}
 			catch (XmlException)
 			{
-				RestoreValuesToFile();
+				try
+				{
+					RestoreValuesToFile();
+				}
+				catch
+				{
+				}
 				return;
 			}
 			catch
@@ -1061,11 +1084,18 @@ namespace DalveRio.Services.PrintServerManagers
 		}
 
 		/// <summary>
-		/// If the file is deleted, it is written again from the values in memory.
+		/// If the file is deleted, it is written again from the values in memory. A failed write is
+		/// logged and swallowed, as this handler runs on a watcher thread.
 		/// </summary>
 		private void Watcher_Deleted(object sender, FileSystemEventArgs e)
 		{
-			RestoreValuesToFile();
+			try
+			{
+				RestoreValuesToFile();
+			}
+			catch
+			{
+			}
 		}
 
 		/// <summary>
@@ -1073,7 +1103,13 @@ namespace DalveRio.Services.PrintServerManagers
 		/// </summary>
 		private void Watcher_Renamed(object sender, RenamedEventArgs e)
 		{
-			RestoreValuesToFile();
+			try
+			{
+				RestoreValuesToFile();
+			}
+			catch
+			{
+			}
 		}
 		#endregion
 

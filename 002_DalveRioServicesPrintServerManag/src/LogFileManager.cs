@@ -81,14 +81,20 @@ namespace DalveRio.Services.PrintServerManagers
         #endregion
         #region Event Log
 
+        private static EventLog _eventLog;
+
         /// <summary>
-        /// A new EventLog is built on each access. The source is created if missing, and creating a
-        /// source needs administrative rights.
+        /// The EventLog is built on first access and kept. The source is created if missing, and
+        /// creating a source needs administrative rights.
         /// </summary>
         private static EventLog EventLog
         {
             get
             {
+                if (_eventLog != null)
+                {
+                    return _eventLog;
+                }
                 string sLog = "Application";
                 if (!EventLog.SourceExists(LogFileManager.SERVICE_NAME))
                 {
@@ -97,6 +103,7 @@ namespace DalveRio.Services.PrintServerManagers
                 EventLog eventLog = new EventLog();
                 eventLog.Log = sLog;
                 eventLog.Source = LogFileManager.SERVICE_NAME;
+                _eventLog = eventLog;
                 return eventLog;
             }
         }
@@ -241,7 +248,7 @@ namespace DalveRio.Services.PrintServerManagers
             try
             {
                 // A missing key (null dereference) and an empty value both land in this catch and
-                // fall back to %SystemDrive%\DalveRio.
+                // fall back to %SystemDrive%\DalveRio, whether or not the event log can be written.
                 try
                 {
                     dalverioPath = (string)RegistryAccess.OpenSoftwareSubKey( DALVERIO_REG_PATH ).GetValue( DALVERIO_PATH_REG_KEY );
@@ -253,7 +260,13 @@ namespace DalveRio.Services.PrintServerManagers
                 }
                 catch
                 {
-                    EventLog.WriteEntry( string.Format( "Could not find the DalveRio path in the registry. Attempting to use '%SystemDrive%\\DalveRio'.", new object[] {} ), EventLogEntryType.Warning );
+                    try
+                    {
+                        EventLog.WriteEntry( string.Format( "Could not find the DalveRio path in the registry. Attempting to use '%SystemDrive%\\DalveRio'.", new object[] {} ), EventLogEntryType.Warning );
+                    }
+                    catch
+                    {
+                    }
 
                     dalverioPath = Environment.ExpandEnvironmentVariables( @"%SystemDrive%\DalveRio" );
                 }
@@ -269,7 +282,14 @@ namespace DalveRio.Services.PrintServerManagers
             }
             catch ( Exception ex )
             {
-                EventLog.WriteEntry( string.Format( "An error occurred while initializing the log file manager: {0}", ex.ToString() ), EventLogEntryType.Error );
+                // Init runs in the type initializer, so a failing event log must not escape here.
+                try
+                {
+                    EventLog.WriteEntry( string.Format( "An error occurred while initializing the log file manager: {0}", ex.ToString() ), EventLogEntryType.Error );
+                }
+                catch
+                {
+                }
             }
         }
 
@@ -336,20 +356,25 @@ namespace DalveRio.Services.PrintServerManagers
 
                     StreamWriter outFile = fiLatestLogFile.AppendText();
 
-                    outFile.Write( "{0} %{1}:", now.ToString( "yyyy/MM/dd HH:mm:ss" ), code );
-
-                    if ( args == null )
+                    try
                     {
-                        outFile.WriteLine( line );
+                        outFile.Write( "{0} %{1}:", now.ToString( "yyyy/MM/dd HH:mm:ss" ), code );
+
+                        if ( args == null )
+                        {
+                            outFile.WriteLine( line );
+                        }
+                        else
+                        {
+                            outFile.WriteLine( line, args );
+                        }
+
+                        outFile.Flush();
                     }
-                    else
+                    finally
                     {
-                        outFile.WriteLine( line, args );
+                        outFile.Close();
                     }
-
-                    outFile.Flush();
-
-                    outFile.Close();
 
                     outFile = null;
                 }

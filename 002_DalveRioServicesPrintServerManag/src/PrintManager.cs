@@ -163,10 +163,6 @@ namespace DalveRio.Services.PrintServerManagers
 
                     pd.Print();
 
-                    my_draw.Dispose();
-
-                    document.Close();
-
                     string msg = string.Format( "Successfully printed \"{0}\" to \"{1}\".", _fileName, _printerName );
 
                     Logger.LogInfo( msg );
@@ -186,6 +182,23 @@ namespace DalveRio.Services.PrintServerManagers
                     EventLog.WriteEntry( msg + ": " + ex.Message.ToString(), EventLogEntryType.Error );
 
                     Logger.LogError( ex );
+                }
+                finally
+                {
+                    // Closed whether printing succeeded or failed, so the temp file can be deleted.
+                    if ( my_draw != null )
+                    {
+                        my_draw.Dispose();
+
+                        my_draw = null;
+                    }
+
+                    if ( document != null )
+                    {
+                        document.Close();
+
+                        document = null;
+                    }
                 }
 
                 try
@@ -244,10 +257,15 @@ namespace DalveRio.Services.PrintServerManagers
 
             try
             {
-                // Pages wider than tall are turned 90 degrees to fit the portrait rectangle.
+                // Pages wider than tall are turned 90 degrees to fit the portrait rectangle; the
+                // others are drawn upright.
                 if ( itr.Current().GetPageWidth() > itr.Current().GetPageHeight() )
                 {
                     my_draw.SetRotate( Page.Rotate.e_90 ); //Rotate landscape pages by 90
+                }
+                else
+                {
+                    my_draw.SetRotate( Page.Rotate.e_0 );
                 }
 
                 my_draw.SetDPI( DPI );

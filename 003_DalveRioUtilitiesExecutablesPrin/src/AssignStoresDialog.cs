@@ -287,6 +287,7 @@ public class AssignStoresDialog : System.Windows.Forms.Form {
     public string WebServicesUrl {
         set {
             _webServicesUrl = value;
+            _webRefManager.WebServicesUrl = value;
         }
     }
     public long PrintServerID {
@@ -495,7 +496,7 @@ public class AssignStoresDialog : System.Windows.Forms.Form {
     /// until then, so _customers is filled by the time the chooser gets it.
     /// </summary>
     private void AddButton_Click(object sender, System.EventArgs e) {
-        ContextChooser contextChooser = new ContextChooser(_customers);
+        using (ContextChooser contextChooser = new ContextChooser(_customers))
         if (contextChooser.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
             Store store = new Store();
             store.EnterpriseID = contextChooser.EnterpriseID;

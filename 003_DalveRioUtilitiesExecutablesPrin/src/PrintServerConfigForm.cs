@@ -659,14 +659,14 @@ namespace DalveRio.Utilities.Executables.PrintServerConfiguration
 							{
 								_socketExceptionOccurred = false;
 								_domainLogic.Cancel();
+
+								e.Cancel = false;
 							}
 							catch (SocketException sEx)
 							{
 								HandleSocketException(sEx);
 								e.Cancel = true;
 							}
-
-							e.Cancel = false;
 							break;
 
 						case DialogResult.Cancel:
@@ -681,9 +681,10 @@ namespace DalveRio.Utilities.Executables.PrintServerConfiguration
 			}
 			finally
 			{
-				// The lock is only released while the service connection is believed to work.
-				// After a socket error another remote call would only fail again.
-				if (!_socketExceptionOccurred)
+				// The lock is only released when the window closes, and only while the service
+				// connection is believed to work. After a socket error another remote call would
+				// only fail again.
+				if (!_socketExceptionOccurred && !e.Cancel)
 				{
 					// Let the print service initialize if it want to.
 					//
@@ -709,9 +710,13 @@ namespace DalveRio.Utilities.Executables.PrintServerConfiguration
 				//
 				_socketExceptionOccurred = false;
 
-				// The service only has changes to throw away when something was edited.
+				// The service only has changes to throw away when something was edited. Once they
+				// are thrown away, the Closing handler has nothing to ask about.
 				if (_dirty)
+				{
 					_domainLogic.Cancel();
+					_dirty = false;
+				}
 			}
 			catch (SocketException sEx)
 			{

@@ -96,6 +96,8 @@ namespace Backend.Tests
 
 			File.WriteAllText(ConfigFile, "<PrintServerConfig><Token>");
 			Assert.True(TestEnvironment.WaitFor(() => File.ReadAllText(ConfigFile).Contains("<ComputerDescription>Remembered</ComputerDescription>"), 20), "malformed XML was not replaced");
+			// The watcher's late events for these writes pass before another test writes the file.
+			System.Threading.Thread.Sleep(2000);
 		}
 	}
 }

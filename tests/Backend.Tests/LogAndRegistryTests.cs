@@ -55,6 +55,19 @@ namespace Backend.Tests
 		}
 
 		[Fact]
+		public void WithoutTheRegistryEntryOrAnEventLogLinesGoToTheFallbackFolder()
+		{
+			string drive = Path.Combine(TestEnvironment.Root, "SystemDrive");
+			string notAFolder = Path.Combine(TestEnvironment.Root, "not-a-folder");
+			File.WriteAllText(notAFolder, "");
+			string output = TestEnvironment.Run("csharp", string.Format("-r:\"{0}\" -e \"DalveRio.Services.PrintServerManagers.LogFileManager.Instance.LogWarning(\\\"fallback\\\");\"", typeof(LogFileManager).Assembly.Location),
+				"MONO_REGISTRY_PATH", Path.Combine(TestEnvironment.Root, "empty-registry"), "MONO_EVENTLOG_TYPE", "local:" + Path.Combine(notAFolder, "eventlog"), "SystemDrive", drive);
+
+			Assert.DoesNotContain("Exception", output);
+			Assert.Contains("%W:fallback", File.ReadAllText(Path.Combine(drive, "DalveRio", "log_dir", DateTime.Now.ToString("yyyyMMdd") + ".prs")));
+		}
+
+		[Fact]
 		public void DatedFilesOlderThanFourteenDaysAreSwept()
 		{
 			Directory.CreateDirectory(LogDirectory);

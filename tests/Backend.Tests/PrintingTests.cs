@@ -34,21 +34,32 @@ namespace Backend.Tests
 		}
 
 		[Fact]
-		public void LandscapePageIsTurned()
+		public void LandscapePageIsTurnedAndTheNextPortraitPageIsNot()
 		{
 			string[] before = Directory.Exists("/root/PDF") ? Directory.GetFiles("/root/PDF") : new string[0];
-			byte[] landscape = File.ReadAllBytes(Path.Combine(TestEnvironment.RepoRoot, "stubs", "WebServices", "data", "Labour.pdf"));
+			string data = Path.Combine(TestEnvironment.RepoRoot, "stubs", "WebServices", "data");
+			string pages = Path.Combine(TestEnvironment.Root, "LabourThenDailySales.pdf");
+			TestEnvironment.Run("pdfunite", string.Format("\"{0}\" \"{1}\" \"{2}\"", Path.Combine(data, "Labour.pdf"), Path.Combine(data, "DailySales.pdf"), pages));
 
-			new PrintManager("PDF", "Labour.pdf", landscape, ConfigFileManager.Instance, EventLog).Print();
+			new PrintManager("PDF", "Labour.pdf", File.ReadAllBytes(pages), ConfigFileManager.Instance, EventLog).Print();
 
 			string printed = null;
 			Assert.True(TestEnvironment.WaitFor(() => (printed = Directory.GetFiles("/root/PDF").Except(before).FirstOrDefault()) != null && TestEnvironment.Run("lpstat", "-o").Trim() == string.Empty, 60), "cups-pdf wrote no PDF");
-			string word = TestEnvironment.Run("pdftotext", "-bbox \"" + printed + "\" -").Split('\n').First(l => l.Contains(">Labour<"));
+			Assert.True(Turned(printed, 1, "Labour"), "the landscape page was not turned");
+			Assert.False(Turned(printed, 2, "Daily"), "the portrait page after it was turned");
+		}
+
+		/// <summary>
+		/// Ghostscript in cups-pdf turns a page whose text runs up or down, so a turned page
+		/// shows its text across a page whose rotation is 90 or 270.
+		/// </summary>
+		private static bool Turned(string printed, int page, string text)
+		{
+			string range = string.Format("-f {0} -l {0} ", page);
+			string word = TestEnvironment.Run("pdftotext", range + "-bbox \"" + printed + "\" -").Split('\n').First(l => l.Contains(">" + text + "<"));
 			double[] box = word.Split('"').Where((part, i) => i % 2 == 1).Select(double.Parse).ToArray();
-			// Ghostscript in cups-pdf turns a page whose text runs up or down, so a turned page
-			// shows its text across a page whose rotation is 90 or 270.
-			bool pageTurned = TestEnvironment.Run("pdfinfo", "\"" + printed + "\"").Split('\n').Any(l => l.StartsWith("Page rot:") && !l.Trim().EndsWith(" 0") && !l.Trim().EndsWith(" 180"));
-			Assert.True((box[3] - box[1] > box[2] - box[0]) != pageTurned, "the page was not turned: " + word);
+			bool pageTurned = TestEnvironment.Run("pdfinfo", range + "\"" + printed + "\"").Split('\n').Any(l => l.StartsWith("Page") && l.Contains("rot:") && !l.Trim().EndsWith(" 0") && !l.Trim().EndsWith(" 180"));
+			return (box[3] - box[1] > box[2] - box[0]) != pageTurned;
 		}
 
 		[Fact]

@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
 using System.Windows.Forms;
 using DalveRio.DomainLogic.PrintServer;
 using DalveRio.Services.PrintServerManagers;
@@ -182,6 +186,40 @@ namespace Backend.Tests
 
 			Assert.Contains("<ComputerDescription></ComputerDescription>", File.ReadAllText(_service.ConfigFile));
 			Assert.Equal("", domainLogic.Description);
+
+			// Staying open at the prompt keeps the service locked, and Cancel then closes without
+			// asking. The domain logic is served from this process here, so its lock can be read.
+			ConfigFileManager config = ConfigFileManager.Instance;
+			config.WebServer = "";
+			config.PrintServerID = -1;
+			config.SaveChanges(false);
+			TcpChannel channel = new TcpChannel(new Hashtable { { "name", "tests" }, { "port", ServiceFixture.Port + 1 } }, null, null);
+			ChannelServices.RegisterChannel(channel, false);
+			RemotingConfiguration.RegisterWellKnownServiceType(typeof(PrintServerDomainLogic), "PrintServer.rem", WellKnownObjectMode.Singleton);
+			_port = (ServiceFixture.Port + 1).ToString();
+			try
+			{
+				new FormDriver()
+					.When<PrintServerConfigForm>(form =>
+					{
+						FormDriver.Get<TextBox>(form, "_webServerNameTextBox").Text = "not.saved";
+						form.Close();
+					})
+					.Answer("Print Server", DialogResult.Cancel)
+					.When<PrintServerConfigForm>(form =>
+					{
+						Assert.True(config.Locked, "the service was unlocked while edits were pending");
+						FormDriver.Click(form, "_cancelButton");
+					})
+					.Run(StartWindow);
+			}
+			finally
+			{
+				ChannelServices.UnregisterChannel(channel);
+			}
+
+			Assert.Equal("", config.WebServer);
+			Assert.False(config.Locked);
 		}
 
 		[Fact]
