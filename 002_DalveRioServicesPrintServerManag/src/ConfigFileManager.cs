@@ -1068,13 +1068,7 @@ namespace DalveRio.Services.PrintServerManagers
 			}
 			catch (XmlException)
 			{
-				try
-				{
-					RestoreValuesToFile();
-				}
-				catch
-				{
-				}
+				RestoreValuesToFileOnWatcherThread();
 				return;
 			}
 			catch
@@ -1084,24 +1078,26 @@ namespace DalveRio.Services.PrintServerManagers
 		}
 
 		/// <summary>
-		/// If the file is deleted, it is written again from the values in memory. A failed write is
-		/// logged and swallowed, as this handler runs on a watcher thread.
+		/// If the file is deleted, it is written again from the values in memory.
 		/// </summary>
 		private void Watcher_Deleted(object sender, FileSystemEventArgs e)
 		{
-			try
-			{
-				RestoreValuesToFile();
-			}
-			catch
-			{
-			}
+			RestoreValuesToFileOnWatcherThread();
 		}
 
 		/// <summary>
 		/// A rename moves the file away from the watched name, so it is recreated under that name.
 		/// </summary>
 		private void Watcher_Renamed(object sender, RenamedEventArgs e)
+		{
+			RestoreValuesToFileOnWatcherThread();
+		}
+
+		/// <summary>
+		/// The watcher handlers write the file again through here. A failed write is already
+		/// logged, and is swallowed because an exception on a watcher thread ends the process.
+		/// </summary>
+		private void RestoreValuesToFileOnWatcherThread()
 		{
 			try
 			{
