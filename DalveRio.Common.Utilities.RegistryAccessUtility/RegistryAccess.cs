@@ -89,11 +89,11 @@ namespace DalveRio.Common.Utilities.RegistryAccessUtility
         {
             // Both prefixes end in a backslash, so "DalveRio" becomes "SOFTWARE\DalveRio" or
             // "SOFTWARE\Wow6432Node\DalveRio".
-            string o = useWow64 ? wow6432 : SOFTWARE;
+            string softwarePath = useWow64 ? wow6432 : SOFTWARE;
             // A null key opens the Software root itself rather than a sub key.
             if (key == null)
-                return Registry.LocalMachine.OpenSubKey(o, writable);
-            string keypath = string.Format("{0}{1}", o, key);
+                return Registry.LocalMachine.OpenSubKey(softwarePath, writable);
+            string keypath = string.Format("{0}{1}", softwarePath, key);
             // Returns null when the key is missing; it is not created here.
             return Registry.LocalMachine.OpenSubKey(keypath, writable);
         }
@@ -104,8 +104,8 @@ namespace DalveRio.Common.Utilities.RegistryAccessUtility
         /// <returns></returns>
         public static RegistryKey CreateSoftwareSubKey(string key)
         {
-            string o = useWow64 ? wow6432 : SOFTWARE;
-            string keypath = string.Format("{0}{1}", o, key);
+            string softwarePath = useWow64 ? wow6432 : SOFTWARE;
+            string keypath = string.Format("{0}{1}", softwarePath, key);
             // Opens the key if it already exists, otherwise creates it, along with any missing
             // parent keys, under the same view choice as OpenSoftwareSubKey.
             return Registry.LocalMachine.CreateSubKey(keypath);

@@ -101,14 +101,14 @@ namespace DalveRio.DomainLogic.PrintServer
 			{
 				// Each stored Pair is (EnterpriseID, Pair(ID, Name)); the casts throw if an entry
 				// has any other shape, so the setter below must keep the same nesting.
-				Pair[] a = _configFileManager.Stores;
-				Store[] output = new Store[a.Length];
+				Pair[] pairs = _configFileManager.Stores;
+				Store[] output = new Store[pairs.Length];
 				for (int i = 0; i < output.Length; i++)
 				{
 					output[i] = new Store();
-					output[i].EnterpriseID = (int)a[i].First;
-					output[i].ID = (int)((Pair)a[i].Second).First;
-					output[i].Name = ((Pair)a[i].Second).Second.ToString();
+					output[i].EnterpriseID = (int)pairs[i].First;
+					output[i].ID = (int)((Pair)pairs[i].Second).First;
+					output[i].Name = ((Pair)pairs[i].Second).Second.ToString();
 				}
 				return output;
 			}

@@ -90,13 +90,13 @@ namespace DalveRio.Services.PrintServerManagers
         /// <param name="password">Password</param>
         public DalveRio.Services.PrintServerManagers.AuthorizationWebRef.CustomerSummary[] GetStoreAccess( string username, string password )
         {
-            using ( DalveRio.Services.PrintServerManagers.AuthorizationWebRef.Authorization autorizationProxy = new DalveRio.Services.PrintServerManagers.AuthorizationWebRef.Authorization() )
+            using ( DalveRio.Services.PrintServerManagers.AuthorizationWebRef.Authorization authorizationProxy = new DalveRio.Services.PrintServerManagers.AuthorizationWebRef.Authorization() )
             {
-                autorizationProxy.Url = GetUrl( "Shared/Authorization.asmx" );
-                autorizationProxy.Credentials = new NetworkCredential( username, password );
-                autorizationProxy.PreAuthenticate = true;
+                authorizationProxy.Url = GetUrl( "Shared/Authorization.asmx" );
+                authorizationProxy.Credentials = new NetworkCredential( username, password );
+                authorizationProxy.PreAuthenticate = true;
 
-                return autorizationProxy.GetStoreAccess( username, password );
+                return authorizationProxy.GetStoreAccess( username, password );
             }
         }
 

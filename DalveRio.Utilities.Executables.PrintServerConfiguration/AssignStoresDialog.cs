@@ -250,8 +250,8 @@ public class AssignStoresDialog : System.Windows.Forms.Form {
     #region Fields
     private string _webServicesUrl = string.Empty;
     private LogFileManager _logFileManager = LogFileManager.Instance;
-     string _culture = string.Empty;
-    WebRefManager _webRefManager = WebRefManager.Instance;
+    private string _culture = string.Empty;
+    private WebRefManager _webRefManager = WebRefManager.Instance;
     #endregion
     #region Properties
     /// <summary>
@@ -274,8 +274,8 @@ public class AssignStoresDialog : System.Windows.Forms.Form {
     public Store[] Stores {
         get {
             Store[] stores = new Store[_storesListBox.Items.Count];
-            for (int context = 0; context < stores.Length; context++) {
-                stores[context] = (Store)_storesListBox.Items[context];
+            for (int index = 0; index < stores.Length; index++) {
+                stores[index] = (Store)_storesListBox.Items[index];
             }
             return stores;
         }
@@ -375,8 +375,8 @@ public class AssignStoresDialog : System.Windows.Forms.Form {
     private void AcceptButton_Click(object sender, System.EventArgs e) {
         try {
             string[] stores = new string[_storesListBox.Items.Count];
-            for (int store = 0; store < stores.Length; store++) {
-                stores[store] = string.Format("{0}-{1}", ((Store)_storesListBox.Items[store]).EnterpriseID, ((Store)_storesListBox.Items[store]).ID);
+            for (int index = 0; index < stores.Length; index++) {
+                stores[index] = string.Format("{0}-{1}", ((Store)_storesListBox.Items[index]).EnterpriseID, ((Store)_storesListBox.Items[index]).ID);
             }
 
             // The list box holds exactly the stores sent here. Each is encoded as
@@ -457,20 +457,20 @@ public class AssignStoresDialog : System.Windows.Forms.Form {
                 _customers = (Customer[])customers.ToArray(typeof(Customer));
                 _storesGroupBox.Enabled = true;
                 // recheck "assigned" stores:
-                System.Collections.ArrayList stores2 = new System.Collections.ArrayList();
+                System.Collections.ArrayList accessibleStores = new System.Collections.ArrayList();
                 // The assigned stores are rechecked against the hierarchy just loaded for this
                 // user. Stores the user cannot access are dropped from the list. Each kept store
                 // is marked unavailable so the chooser cannot offer it a second time.
                 foreach (Store store in Stores) {
                     if (IsValid(store.EnterpriseID, store.ID)) {
                         MakeUnavailable(store.EnterpriseID, store.ID);
-                        stores2.Add(store);
+                        accessibleStores.Add(store);
                     }
                 }
                 // Setting Stores clears the list box before refilling it, so the selection is
                 // lost. StoresUpdated is called next so the Remove and OK buttons reflect the new
                 // list.
-                Stores = (Store[])stores2.ToArray(typeof(Store));
+                Stores = (Store[])accessibleStores.ToArray(typeof(Store));
                 StoresUpdated(sender, e);
                 MessageBox.Show(this, "Authentication successful. Assign this Print Server to one or more \nstores using the 'Add' button.",
                     "Authentication Success", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
