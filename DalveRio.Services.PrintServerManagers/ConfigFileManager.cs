@@ -544,31 +544,31 @@ namespace DalveRio.Services.PrintServerManagers
                 // here by enterprise. For example, (1,(10,"A")) and (1,(11,"B")) become one
                 // Enterprise id=1 with two Store elements. A repeated store id within the same
                 // enterprise makes Hashtable.Add throw, and the general catch rethrows it.
-                Hashtable cspHash = new Hashtable();
+                Hashtable enterpriseHash = new Hashtable();
                 foreach (Pair p in _stores)
                 {
                     Hashtable values;
-                    if (!cspHash.ContainsKey(p.First))
+                    if (!enterpriseHash.ContainsKey(p.First))
                     {
                         values = new Hashtable();
-                        cspHash.Add(p.First, values);
+                        enterpriseHash.Add(p.First, values);
                     }
                     else
                     {
-                        values = (Hashtable)cspHash[p.First];
+                        values = (Hashtable)enterpriseHash[p.First];
                     }
                     values.Add(((Pair)p.Second).First, ((Pair)p.Second).Second);
                 }
                 // Keys are unboxed as int, so Pair.First and the inner Pair.First must hold ints.
                 // Hashtable order decides the element order, not the order of _stores.
-                foreach (int id in cspHash.Keys)
+                foreach (int id in enterpriseHash.Keys)
                 {
                     XmlElement enterpriseElement = oDoc.CreateElement(ENTERPRISE_ELEMENT);
                     enterprisesElement.AppendChild(enterpriseElement);
                     enterpriseElement.SetAttribute(ID_ATTRIBUTE, id.ToString());
                     XmlElement storesElement = oDoc.CreateElement(STORES_ELEMENT);
                     enterpriseElement.AppendChild(storesElement);
-                    Hashtable storeHash = (Hashtable)cspHash[id];
+                    Hashtable storeHash = (Hashtable)enterpriseHash[id];
                     foreach (int sid in storeHash.Keys)
                     {
                         XmlElement storeElement = oDoc.CreateElement(STORE_ELEMENT);
@@ -935,8 +935,7 @@ namespace DalveRio.Services.PrintServerManagers
 									// siblings, with the same stop rules as the printer loop.
 									XPathNodeIterator childIt2 = nav.SelectDescendants(STORE_ELEMENT, "", false);
 									childIt2.MoveNext();
-									XPathNavigator nav2 = navDoc.CreateNavigator();
-									nav2 = childIt2.Current;
+									XPathNavigator nav2 = childIt2.Current;
 									while (nav2.Name == STORE_ELEMENT)
 									{
 										if (innerHash.Contains(int.Parse(nav2.GetAttribute(ID_ATTRIBUTE, ""))))
@@ -964,13 +963,13 @@ namespace DalveRio.Services.PrintServerManagers
 							foreach (int entID in outerHash.Keys)
 							{
 								Hashtable h = (Hashtable)outerHash[entID];
-								foreach (int cspID in h.Keys)
+								foreach (int storeID in h.Keys)
 								{
 									Pair p = new Pair();
 									p.First = entID;
 									p.Second = new Pair();
-									((Pair)p.Second).First = cspID;
-									((Pair)p.Second).Second = h[cspID];
+									((Pair)p.Second).First = storeID;
+									((Pair)p.Second).Second = h[storeID];
 									_stores[i++] = p;
 								}
 							}

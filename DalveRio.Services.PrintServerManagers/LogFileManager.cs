@@ -262,7 +262,7 @@ namespace DalveRio.Services.PrintServerManagers
                 {
                     try
                     {
-                        EventLog.WriteEntry( string.Format( "Could not find the DalveRio path in the registry. Attempting to use '%SystemDrive%\\DalveRio'.", new object[] {} ), EventLogEntryType.Warning );
+                        EventLog.WriteEntry( "Could not find the DalveRio path in the registry. Attempting to use '%SystemDrive%\\DalveRio'.", EventLogEntryType.Warning );
                     }
                     catch
                     {

@@ -124,7 +124,7 @@ namespace DalveRio.Services.PrintServerManagers
                         printQueue.Create();
                     }
 
-                    Logger.LogInfo( string.Format( "Saving print document as \"{0}\".", Path.Combine( printQueue.FullName, fileName ) ) );
+                    Logger.LogInfo( string.Format( "Saving print document as \"{0}\".", outFile ) );
 
                     // Convert the bytes to a file.
                     using ( FileStream fs = File.Create( outFile ) )
@@ -171,7 +171,7 @@ namespace DalveRio.Services.PrintServerManagers
                 {
                     string msg = string.Format( "Failed to print \"{0}\" to \"{1}\" due to an exception within PDFNet", _fileName, _printerName );
 
-                    EventLog.WriteEntry( msg + ": " + ex.Message.ToString(), EventLogEntryType.Error );
+                    EventLog.WriteEntry( msg + ": " + ex.Message, EventLogEntryType.Error );
 
                     Logger.LogError( ex );
                 }
@@ -179,7 +179,7 @@ namespace DalveRio.Services.PrintServerManagers
                 {
                     string msg = string.Format( "Failed to print \"{0}\" to \"{1}\"", _fileName, _printerName );
 
-                    EventLog.WriteEntry( msg + ": " + ex.Message.ToString(), EventLogEntryType.Error );
+                    EventLog.WriteEntry( msg + ": " + ex.Message, EventLogEntryType.Error );
 
                     Logger.LogError( ex );
                 }
@@ -203,9 +203,9 @@ namespace DalveRio.Services.PrintServerManagers
 
                 try
                 {
-                    Logger.LogInfo( string.Format( "Deleting \"{0}\".", Path.Combine( printQueue.FullName, fileName ) ) );
+                    Logger.LogInfo( string.Format( "Deleting \"{0}\".", outFile ) );
 
-                    File.Delete( Path.Combine( printQueue.FullName, fileName ) );
+                    File.Delete( outFile );
                 }
                 catch ( Exception delEx )
                 {
@@ -240,7 +240,7 @@ namespace DalveRio.Services.PrintServerManagers
                 DPI = 300;
 
             // Get the left page coordinate in inches.
-            double inx = r.Left / 100.0;
+            double leftInInch = r.Left / 100.0;
 
             // Get the right page coordinate in inches.
             double rightInInch = r.Right / 100.0;
@@ -253,7 +253,7 @@ namespace DalveRio.Services.PrintServerManagers
 
             // Now scale the rectangle and convert to PDF units (1/72nd of an 
             //	inch, around 0.35 mm).
-            Rect rect = new Rect( ( inx ) * 72, botInInch * 72, ( rightInInch ) * 72, ( topInInch ) * 72 );
+            Rect rect = new Rect( leftInInch * 72, botInInch * 72, rightInInch * 72, topInInch * 72 );
 
             try
             {

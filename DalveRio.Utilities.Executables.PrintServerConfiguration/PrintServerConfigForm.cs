@@ -129,14 +129,7 @@ namespace DalveRio.Utilities.Executables.PrintServerConfiguration
 
 		private void InitializeProtocols()
 		{
-			string[] protocols = (string[])new System.Collections.ArrayList
-			{
-				HTTP_STRING,
-				HTTPS_STRING,
-			}
-			.ToArray(typeof(string));
-
-			_protocolComboBox.DataSource = protocols;
+			_protocolComboBox.DataSource = new string[] { HTTP_STRING, HTTPS_STRING };
         }
 
 		private void InitializePrinters()
@@ -534,9 +527,9 @@ namespace DalveRio.Utilities.Executables.PrintServerConfiguration
 							string path = Path.Combine(fileInfo.Directory.FullName, "PrintServer.exe");
 							if (File.Exists(path))
 							{
-								FileVersionInfo ver = FileVersionInfo.GetVersionInfo(path);
+								FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(path);
 								args.Add("version");
-								args.Add(ver.FileVersion);
+								args.Add(versionInfo.FileVersion);
 							}
 							else
 							{
