@@ -590,11 +590,6 @@ namespace DalveRio.Services.PrintServerManagers
 					// ReloadValuesFromFile. OuterXml adds no XML declaration.
 					byte[] info = new UTF8Encoding(true).GetBytes(oDoc.OuterXml);
 					fs.Write(info, 0, info.Length);
-					fs.Close();
-				}
-				if (_watcher != null)
-				{
-					_watcher.EnableRaisingEvents = true;
 				}
 			}
 			catch (IOException ex)
@@ -625,7 +620,7 @@ namespace DalveRio.Services.PrintServerManagers
 			}
 			finally
 			{
-				// A failed delete or write does not leave the watcher paused.
+				// Raising resumes after the write, and also after a failed delete or write.
 				if (_watcher != null)
 				{
 					_watcher.EnableRaisingEvents = true;
